@@ -1,0 +1,6 @@
+namespace NorveVia.Kpm.UI.Isolation;
+
+public static class IsolationTraceComponents
+{
+  public const string Application = "Isolation";
+}
