@@ -12,11 +12,10 @@ namespace NorveVia.Kpm.UI.Isolation;
 
 public class IsolationHost
 {
-  private static readonly ComponentTracer Trace;
+  private static readonly ComponentTracer Trace = ComponentTracer.Get(IsolationTraceComponents.Application);
 
   static IsolationHost()
   {
-    Trace = ComponentTracer.Get(IsolationTraceComponents.Application);
     // Runs in the static constructor so resolving and DPI settings apply before Main parses
     // arguments or starts the host.
     AssemblyLoadContext.Default.MapResolvingToCurrentContext();
