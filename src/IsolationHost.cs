@@ -33,6 +33,6 @@ public class IsolationHost
 
     // Blocks the main thread forever so the process stays alive; requests are served by the host
     // started above, not by this thread.
-    Thread.Sleep(-1);
+    Thread.Sleep(Timeout.Infinite);
   }
 }
