@@ -29,7 +29,7 @@ public class IsolationHost
     var messageHandler = new ProductMessageHandler(new IsolationImpl());
     ChildProcessHost.Start(startupArguments, messageHandler, "kpmwin_isolation");
 
-    Trace.TraceInformation($"Isolation process started");
+    Trace.TraceInformation("Isolation process started");
 
     // Blocks the main thread forever so the process stays alive; requests are served by the host
     // started above, not by this thread.

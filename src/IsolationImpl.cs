@@ -19,7 +19,7 @@ public sealed class IsolationImpl : IIsolationFacade
 
   public string? ShowSaveFileDialog(SaveFileDialogParameters parameters)
   {
-    Trace.TraceInformation($"IIsolationFacade.SaveFileDialogParameters started");
+    Trace.TraceInformation("IIsolationFacade.SaveFileDialogParameters started");
 
     // File dialogs need an STA thread; each call gets its own thread, disposed when the method
     // returns.
@@ -38,14 +38,14 @@ public sealed class IsolationImpl : IIsolationFacade
       return RunWithTopmostOwner(owner => dialog.ShowDialog(owner) == true ? dialog.FileName : null);
     });
 
-    Trace.TraceInformation($"IIsolationFacade.SaveFileDialogParameters completed");
+    Trace.TraceInformation("IIsolationFacade.SaveFileDialogParameters completed");
 
     return result;
   }
 
   public string[] ShowOpenFileDialog(OpenFileDialogParameters parameters)
   {
-    Trace.TraceInformation($"IIsolationFacade.ShowOpenFileDialog started");
+    Trace.TraceInformation("IIsolationFacade.ShowOpenFileDialog started");
 
     using var executor = new DedicatedStaThreadExecutor();
 
@@ -63,14 +63,14 @@ public sealed class IsolationImpl : IIsolationFacade
       return RunWithTopmostOwner(owner => dialog.ShowDialog(owner) == true ? dialog.FileNames : Array.Empty<string>());
     });
 
-    Trace.TraceInformation($"IIsolationFacade.ShowOpenFileDialog completed");
+    Trace.TraceInformation("IIsolationFacade.ShowOpenFileDialog completed");
 
     return result;
   }
 
   public string? ShowOpenFolderDialog(OpenFolderDialogParameters parameters)
   {
-    Trace.TraceInformation($"IIsolationFacade.ShowOpenFolderDialog started");
+    Trace.TraceInformation("IIsolationFacade.ShowOpenFolderDialog started");
 
     using var executor = new DedicatedStaThreadExecutor();
 
