@@ -19,7 +19,7 @@ public sealed class IsolationImpl : IIsolationFacade
 
   public string? ShowSaveFileDialog(SaveFileDialogParameters parameters)
   {
-    Trace.TraceInformation("IIsolationFacade.SaveFileDialogParameters started");
+    Trace.TraceInformation("IIsolationFacade.ShowSaveFileDialog started");
 
     // File dialogs need an STA thread; each call gets its own thread, disposed when the method
     // returns.
@@ -38,7 +38,7 @@ public sealed class IsolationImpl : IIsolationFacade
       return RunWithTopmostOwner(owner => dialog.ShowDialog(owner) == true ? dialog.FileName : null);
     });
 
-    Trace.TraceInformation("IIsolationFacade.SaveFileDialogParameters completed");
+    Trace.TraceInformation("IIsolationFacade.ShowSaveFileDialog completed");
 
     return result;
   }
